@@ -523,6 +523,11 @@ namespace offline.move
             return Vector3.ProjectOnPlane(Direction, Slopehit.normal).normalized;//向量投影
         }
 
+        // What the HUD (IxtaRio Interface) shows of this player.
+        public bool IsCrosshairVisible() => weapon.crossHairUI.enabled;
+        public bool IsCursorLocked() => Cursor.lockState == CursorLockMode.Locked;
+        public bool IsTutorialTextVisible() => offline.menu.MainPanel.instance.CrolMenu.activeSelf;
+
         public void MouseControl()
         {
             // The angles are applied before this frame's mouse input is added, so the view lags

@@ -863,6 +863,10 @@ namespace offline.weapon
             }
         }
 
+        // What the HUD (IxtaRio Interface) shows of this weapon: the magazine and its size.
+        public int GetAmmunitionCurrent() => currentbullects;
+        public int GetAmmunitionTotal() => bulletmag;
+
         public void UpdateAmmoUI()
         {
             // Magazine over reserve, e.g. "22/0".
