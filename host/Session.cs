@@ -21,6 +21,7 @@ public class Session
         Engine.Reset();
         PhotonServer.Reset();
         PhotonServer.Prefabs.Clear();
+        PhotonNetwork.PhotonServerSettings = new ServerSettings();
         Engine.Print = line => { output.Add(line); Console.WriteLine(line); };
         Scenes.Register();
         Engine.LoadSceneNow(0);
@@ -124,8 +125,8 @@ public class Session
         foreach (var c in g.GetComponents<Component>())
         {
             var values = c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
-                .Where(f => f.FieldType.IsPrimitive || f.FieldType == typeof(string))
-                .Select(f => $"{f.Name}={f.GetValue(c)}");
+                .Where(f => !f.IsNotSerialized && (f.FieldType.IsPrimitive || f.FieldType.IsEnum || f.FieldType == typeof(string)))
+                .Select(f => $"{f.Name.Replace("k__BackingField", "").Trim('<', '>')}={f.GetValue(c)}");
             if (c is Behaviour b) values = values.Prepend($"enabled={b.enabled}");
             Print($"  {c.GetType().Name}: {string.Join(", ", values)}");
         }

@@ -25,3 +25,32 @@ public class PartsTests
         Assert.Equal(13, sum);
     }
 }
+
+public class SaveTests : TestHost
+{
+    [Fact]
+    public void SaveManagerLoadsNothingAsZeroFiresOnMoneyAndRestoresWhatItSaved()
+    {
+        var save = SaveManager.instance;
+        save.Load();
+        Assert.Equal(0, save.主資料.money);
+        int fired = 0;
+        save.主資料.Act_MoneyChange += () => fired++;
+        save.主資料.money = 25;
+        Assert.Equal(1, fired);
+        save.Save();
+        Assert.Contains("\"_money\": 25", UnityEngine.PlayerPrefs.GetString("GAME_DATA"));
+        save.主資料 = default;
+        save.Load();
+        Assert.Equal(25, save.主資料.money);
+    }
+
+    [Fact]
+    public void GunInfoIsAnItemAssetHoldingItsName()
+    {
+        ItemInfo gun = UnityEngine.ScriptableObject.CreateInstance<GunInfo>();
+        gun.ItemName = "M4";
+        Assert.Equal("M4", gun.ItemName);
+        Assert.Equal("Fps/NewGun", System.Reflection.CustomAttributeExtensions.GetCustomAttribute<UnityEngine.CreateAssetMenuAttribute>(typeof(GunInfo)).menuName);
+    }
+}

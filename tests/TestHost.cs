@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -15,6 +17,11 @@ public abstract class TestHost : IDisposable
     protected void Restart() => Host = new Session(Prefs);
 
     protected string Run(params string[] commands) => Host.Run(commands);
+
+    /// <summary>The scene's object of that name, active ones first.</summary>
+    protected static GameObject Obj(string name) => Engine.Objects.Where(g => g.name == name).OrderByDescending(g => g.activeInHierarchy).First();
+
+    protected static T Get<T>(string name) => Obj(name).GetComponent<T>();
 
     public void Dispose() => File.Delete(Prefs);
 }

@@ -55,7 +55,8 @@ namespace UnityEngine
         /// <summary>Clears the world and every queue, as a fresh start of the program.</summary>
         public static void Reset()
         {
-            objects.Clear(); routines.Clear(); invokes.Clear(); destroys.Clear(); Errors.Clear();
+            foreach (var g in objects.ToList()) Kill(g);
+            routines.Clear(); invokes.Clear(); destroys.Clear(); Errors.Clear();
             pendingScene = null; SceneIndex = -1; QuitRequested = false; fixedClock = 0;
             Time.Reset(); Input.Reset(); Cursor.lockState = CursorLockMode.None;
             FrameEnd = null;
