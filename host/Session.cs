@@ -55,7 +55,10 @@ public class Session
                 case "press": Input.Press(Key(arg)); break;
                 case "hold": Input.Hold(Key(arg)); break;
                 case "release": Input.Release(Key(arg)); break;
-                case "axis": Input.SetAxis(arg, Num(rest)); break;
+                case "axis":
+                    var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    Input.SetAxis(string.Join(" ", words[1..^1]), Num(words[^1]));
+                    break;
                 case "seed": UnityEngine.Random.InitState((int)Num(arg)); break;
                 case "click": Click(arg + (rest == "" ? "" : " " + rest)); break;
                 case "type": Type(arg, rest); break;
@@ -74,7 +77,7 @@ public class Session
                 default: Print("unknown command: " + parts[0]); break;
             }
         }
-        catch (Exception e) when (e is FormatException || e is ArgumentException || e is NullReferenceException || e is InvalidOperationException)
+        catch (Exception e)
         {
             Print($"{parts[0]}: {e.Message}");
         }

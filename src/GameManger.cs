@@ -289,6 +289,7 @@ public class GameManger : MonoBehaviourPunCallbacks
         YouDead = Random.Range(1, 6);
         isdead = true;
         deathcamera.SetActive(true);
+        deathText.enabled = true;
         if (YouDead == 1)
         {
             deathText.text = $"你死了";
@@ -321,6 +322,7 @@ public class GameManger : MonoBehaviourPunCallbacks
         deathText.text = $"1";
         yield return new WaitForSeconds(1f);
         deathText.text = $"";
+        deathText.enabled = false;
         // The return value is unused. This call only sets bornnum for the spawn below.
         GetRandamPos();
         FRABornPoint();

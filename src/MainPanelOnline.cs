@@ -66,7 +66,7 @@ public class MainPanelOnline : MonoBehaviourPunCallbacks, IPunObservable
 
         // Every copy assigns itself, so instance holds whichever panel awoke last.
         instance = this;
-        GameManger.instance.main = GetComponent<MainPanelOnline>();
+        if (photonView.IsMine) GameManger.instance.main = GetComponent<MainPanelOnline>();
     }
 
     private void Start()

@@ -77,7 +77,6 @@ public class targetborn : MonoBehaviour
             roundadd = true;//找下一個直途補敵的回合條件
             ShowNextBornTime.text = "殺光所有怪物";
             weapon.currentbullects = weapon.bulletmag;
-            weapon.UpdateAmmoUI();
             if (roundCount > 1)
             {              
                 // This loop runs once. onetimeborn grows cumulatively: with 5 and bornAdd 2, round
@@ -90,6 +89,7 @@ public class targetborn : MonoBehaviour
                 // always refills.
                 weapon.currentbulletleft += weapon.bulletmag * weapon.MaxMag;
             }          
+            weapon.UpdateAmmoUI();
             enemyCount = enemyCount + onetimeborn;
             for (int i = 0; i < onetimeborn; i++)
             {

@@ -177,6 +177,7 @@ namespace Photon.Pun
         public static bool IsConnected => connected;
         public static bool InRoom => room != null;
         public static Room CurrentRoom => room;
+        public static Player[] PlayerListOthers => room == null ? new Player[0] : room.players.Where(p => !p.IsLocal).ToArray();
         public static bool IsMasterClient => room != null && room.master == LocalPlayer;
         public static string CloudRegion => connected ? region : null;
 

@@ -242,8 +242,10 @@ namespace UnityEngine
         {
             Input.BeginFrame();
             Time.Advance(dt);
-            foreach (var b in Running())
-                if (!b.started && Runs(b)) { b.started = true; Call(b, "Start"); }
+            // What a Start instantiates or shows starts in the same frame, as the scene's own objects do.
+            for (var fresh = Running(); fresh.Count > 0; fresh = Running().Where(b => !b.started && Runs(b)).ToList())
+                foreach (var b in fresh)
+                    if (!b.started && Runs(b)) { b.started = true; Call(b, "Start"); }
 
             fixedClock += Time.deltaTime;
             float frameDelta = Time.deltaTime;

@@ -200,7 +200,7 @@ namespace mp.weapon
                     temp.gameObject.tag = "dead";  
                     Hit = false;    
                     ishit = true;
-                    bulletleft += bulletmag;
+                    currentbulletleft += bulletmag;
                 }
             }
             if (Hit)

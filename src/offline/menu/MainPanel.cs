@@ -120,8 +120,8 @@ namespace offline.menu
                 Time.timeScale = 1f;
             }
 
-            // While dead, this runs every frame. The pause-state block below re-enables the player
-            // and weapon whenever no pause background is shown.
+            // While dead, this runs every frame and returns before the pause-state block below, which
+            // would re-enable the player and weapon.
             if (player.health <= 0)
             {
                 MiddleWindow.SetActive(true);
@@ -142,6 +142,7 @@ namespace offline.menu
                     end.text = "你死了";
                 }
                 MaxScore.text = "Score: " + GameScore.ToString() + " Level:  " + Level.ToString();
+                return;
             }
 
             if (PauseMenuBG.active)
