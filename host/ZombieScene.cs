@@ -63,6 +63,8 @@ public static class ZombieScene
 
         move.orientation = Obj("orientation", body).transform;
         move.playerbody = body; move.xRotation = x; move.GameCam = Obj("GameCam", x);
+        var look = move.GameCam.AddComponent<mouselook>();
+        look.playerbody = body; look.xRotation = x;
         move.weapon = w; move.slide = slide; move.Set("anim", anim);
         move.walksound = Clip("walksound"); move.runsound = Clip("runsound"); move.jumpsound = Clip("jumpsound");
         move.WhatIsGround = 1 << GroundLayer;
