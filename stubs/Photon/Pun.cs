@@ -92,7 +92,6 @@ namespace Photon.Pun
         public virtual void OnConnectedToMaster() { }
         public virtual void OnDisconnected(DisconnectCause cause) { }
         public virtual void OnJoinRandomFailed(short returnCode, string message) { }
-        public virtual void OnCreatedRoom() { }
         public virtual void OnJoinedRoom() { }
         public virtual void OnLeftRoom() { }
         public virtual void OnPlayerEnteredRoom(Player newPlayer) { }
@@ -213,7 +212,6 @@ namespace Photon.Pun
             PhotonServer.rooms.Add(r);
             Enter(r);
             r.master = LocalPlayer;
-            PhotonServer.Enqueue(c => c.OnCreatedRoom());
             return true;
         }
 

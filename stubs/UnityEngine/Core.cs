@@ -110,7 +110,6 @@ namespace UnityEngine
             Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
         public static void SetInt(string key, int value) => Values[key] = JsonSerializer.SerializeToElement(value);
         public static void SetString(string key, string value) => Values[key] = JsonSerializer.SerializeToElement(value);
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void Save() => File.WriteAllText(Path, JsonSerializer.Serialize(Values));
     }
 

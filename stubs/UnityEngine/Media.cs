@@ -55,7 +55,6 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip oneShot) => Debug.Log($"[sound] {oneShot?.name} ({gameObject.name})");
         public void Pause() { if (playing) paused = true; }
         public void UnPause() => paused = false;
-        public void Stop() { playing = false; paused = false; }
         internal override void EngineFrame(float dt)
         {
             if (isPlaying && (m_Clip == null || (played += Time.unscaledDeltaTime) >= m_Clip.length)) playing = false;

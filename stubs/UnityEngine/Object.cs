@@ -29,8 +29,6 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
         public static void DontDestroyOnLoad(Object target) =>
             ((target as Component)?.gameObject ?? (GameObject)target).transform.root.gameObject.keep = true;
-        public static T FindObjectOfType<T>() where T : Object =>
-            Engine.Objects.SelectMany(g => g.components).OfType<T>().FirstOrDefault(c => c);
     }
 
     public sealed class GameObject : Object
@@ -58,7 +56,6 @@ namespace UnityEngine
             activeSelf = value;
             if (value) Engine.WakeTree(this);
         }
-        public bool CompareTag(string t) => tag == t;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
@@ -109,7 +106,6 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, started;
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object
@@ -119,7 +115,7 @@ namespace UnityEngine
 
     public enum Space { World, Self }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] Transform m_Parent;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -137,7 +133,6 @@ namespace UnityEngine
         }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
         internal IEnumerable<Transform> Tree() => new[] { this }.Concat(children.ToList().SelectMany(c => c.Tree()));
 
         public Quaternion rotation
@@ -171,7 +166,6 @@ namespace UnityEngine
             else rotation = r * rotation;
         }
         public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
-        public void LookAt(Transform target) => LookAt(target.position);
     }
 
     public class RectTransform : Transform { }
