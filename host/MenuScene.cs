@@ -20,6 +20,10 @@ public static class MenuScene
     public static void Build()
     {
         var canvas = Obj("Canvas").transform;
+        // The settings panel comes before menu, so its Start feeds the saved values before menu.Start hides it.
+        var setting = Obj("SettingMenu", canvas).transform;
+        var sens = Add<SenstivtyOnline>("SenstivtyOnline", setting);
+        Sensitivity(sens, setting);
         var m = Obj("menu").AddComponent<menu>();
         m.Set("anim", Add<Animator>("MenuAnimator", canvas));
 
@@ -32,10 +36,6 @@ public static class MenuScene
         Button("Exit", main, m.Exit);
         var rename = Button("CreatName", canvas, m.CreatName);
         Text("ReName", rename.transform);
-
-        var setting = Obj("SettingMenu", canvas).transform;
-        var sens = Add<SenstivtyOnline>("SenstivtyOnline", setting);
-        Sensitivity(sens, setting);
 
         var multi = Obj("MulitplayerMenu", canvas).transform;
         m.Set("multiMenu", multi.gameObject.AddComponent<Animator>());

@@ -81,7 +81,11 @@ public class MenuTests : TestHost
         var offline = Scenes.OfflinePlayer.GetComponentsInChildren<MoveMent>()[0];
         Assert.Equal((40, 4, 40, 4), (online.MouseSens, online.ADSSens, offline.mouseSenstivity, offline.ADSSens));
         Restart();
-        Assert.Contains("SensVaule: 腰射靈敏度: 40", Run("frames 1", "click SettingButton", "frames 1", "screen"));
+        Run("frames 1");
+        online = Scenes.OnlinePlayer.GetComponentsInChildren<playerControl>()[0];
+        offline = Scenes.OfflinePlayer.GetComponentsInChildren<MoveMent>()[0];
+        Assert.Equal((40, 4, 40, 4), (online.MouseSens, online.ADSSens, offline.mouseSenstivity, offline.ADSSens));
+        Assert.Contains("SensVaule: 腰射靈敏度: 40", Run("click SettingButton", "frames 1", "screen"));
     }
 
     [Fact]
