@@ -139,7 +139,7 @@ public class MainPanelOnline : MonoBehaviourPunCallbacks, IPunObservable
         PauseMenuBG.SetActive(false);
         ExitWindow.SetActive(false);
         MainMenuWindow.SetActive(false);
-        control.enabled = true;
+        if (photonView.IsMine) control.enabled = true;
         // This client will not follow scene loads made by the master client.
         PhotonNetwork.AutomaticallySyncScene = false;
     }

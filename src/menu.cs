@@ -137,9 +137,8 @@ public class menu : MonoBehaviourPunCallbacks
         Severchange();
         #endregion
         #region ESC
-        // GetKey is true on every frame the key is held, so a held Escape repeats the matching
-        // branch each frame.
-        if (Input.GetKey(KeyCode.Escape))
+        // One press of Escape runs the matching branch once, however long it is held.
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             if (MatchMenu.active == true)
             {
@@ -360,8 +359,11 @@ public class menu : MonoBehaviourPunCallbacks
         Debug.Log("連線成功" +
             PhotonNetwork.CloudRegion);
         Debug.Log("Ping :" + PhotonNetwork.GetPing());
-        // The client joins any open room first. A room is created only in OnJoinRandomFailed.
-        PhotonNetwork.JoinRandomRoom();
+        // Zombie mode and the fire range make a room of their own, named like any other, that no
+        // one else can find or join. A match joins any open room first, and creates one only in
+        // OnJoinRandomFailed.
+        if (Zombie || FireRange) PhotonNetwork.CreateRoom(UnityEngine.Random.Range(10000, 99999).ToString(), new RoomOptions() { IsVisible = false, IsOpen = false }, null);
+        else PhotonNetwork.JoinRandomRoom();
     }
 
     public override void OnDisconnected(DisconnectCause cause)//斷線利原因
@@ -383,9 +385,9 @@ public class menu : MonoBehaviourPunCallbacks
         // Room names are random five-digit numbers. Range with ints excludes the upper bound, so
         // 99999 is never chosen.
         int randomRoomName = UnityEngine.Random.Range(10000, 99999);
-        // MaxPlayers comes from Playerinsert. For example, an input of 12 is clamped to 8, and
-        // unparsable text gives 0.
-        RoomOptions roomOp = new RoomOptions() { IsVisible = true, IsOpen = true, MaxPlayers = playerCount };
+        // MaxPlayers comes from Playerinsert. For example, an input of 12 is clamped to 8. Unparsable
+        // text gives 0, which would be a room without limit, so it makes a room for 2, the default.
+        RoomOptions roomOp = new RoomOptions() { IsVisible = true, IsOpen = true, MaxPlayers = playerCount > 0 ? playerCount : 2 };
         PhotonNetwork.CreateRoom(randomRoomName.ToString(),roomOp,null);
     }
     public override void OnJoinedRoom()

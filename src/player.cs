@@ -71,8 +71,8 @@ public class player : MonoBehaviour
         Move();     
         if (Time.timeScale == 0)
         {  audioSource.Pause(); }//鎖定聲音           
-       else
-        { audioSource.UnPause(); }
+       else if (!isground || moveDriction.sqrMagnitude > 0.05f)
+        { audioSource.UnPause(); }// only what the step and jump sounds keep playing
     }    
     //移動
     public void Move()
@@ -101,7 +101,7 @@ public class player : MonoBehaviour
         }
         else
         {
-            if (audioSource.isPlaying) { audioSource.Pause(); }
+            if (audioSource.isPlaying && audioSource.clip != jumpsound) { audioSource.Pause(); }
         }
     }
     public void playjumpsound()//滯空音效

@@ -138,7 +138,9 @@ public class FireRangeTests : GameTest
         Time.timeScale = 1;
         Run("frames 1");
         Assert.True(p.audioSource.isPlaying);
+        Run("axis Vertical 0", "release LeftShift", "frames 30");
+        Assert.False(p.audioSource.isPlaying);
         g.transform.position = new Vector3(0, 3, 0);
-        Assert.Contains("[sound] jumpsound (player)", Run("frames 1"));
+        Assert.Single(Run("frames 10").Split('\n'), l => l == "[sound] jumpsound (player)");
     }
 }

@@ -24,6 +24,9 @@ public class MatchmakingTests : TestHost
         Assert.Equal("遊戲即將開始...", text.text);
         Assert.False(room.IsOpen);
         Assert.Equal(map, Engine.SceneIndex);
+        Restart();
+        Assert.Contains("( 1 / 2 )", Match("0"));
+        Assert.Contains("[scene ", Run("join", "frames 5"));
     }
 
     [Fact]
@@ -57,6 +60,7 @@ public class MatchmakingTests : TestHost
         Run("frames 6");
         Assert.Equal(1, Engine.SceneIndex);
         Assert.True(PhotonNetwork.InRoom);
+        Assert.Equal("join: no open room with space", Run("join"));
         Restart();
         Run("frames 1", "click FireRangeButton", "frames 6");
         Assert.Equal(2, Engine.SceneIndex);

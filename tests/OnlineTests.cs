@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using mp.move;
+using mp.weapon;
 using Photon.Pun;
 using UnityEngine;
 using Xunit;
@@ -16,6 +18,9 @@ public class OnlineTests : TestHost
     string Local => Run("inspect PlayerOnline(Clone)");
 
     bool Active(string name) => Run("inspect " + name).Contains("(active True");
+
+    /// <summary>The second client's avatar.</summary>
+    static MoveMentOnline Other => Engine.Objects.Select(g => g.GetComponent<MoveMentOnline>()).Single(m => m != null && !m.photonView.IsMine);
 
     const string Fire = "hold Mouse0";
 
@@ -59,6 +64,20 @@ public class OnlineTests : TestHost
         shown = Run("press R", "wait 2.5", "screen");
         Assert.Contains("[sound] reloadempty (audioSource)", shown);
         Assert.Matches(@"AmmoTextUI: 30/1[0-4]\d", shown);
+
+        Restart();
+        Match("wait 6", "remote spawn", "hold Mouse1", "frames 10", "press Mouse0", "frames 2");
+        var other = Other;
+        Assert.Equal(75, other.health);
+        other.photonView.RPC("本尊扣血", other.photonView.Owner, 100f);
+        Assert.DoesNotContain("deadSound", Run("frames 3"));
+        Assert.Equal(0, GameManger.instance.main.GameScore);
+
+        Restart();
+        var burst = Scenes.OnlinePlayer.GetComponent<WeaponControllerOnline>();
+        (burst.isRifle, burst.isBrustWeapon) = (false, true);
+        Assert.Contains("ShootModeText: 連發", Match("wait 6", "screen"));
+        Assert.Contains("ShootModeText: 半自動", Run("press B", "frames 2", "screen"));
     }
 
     [Fact]
@@ -148,8 +167,11 @@ public class OnlineTests : TestHost
     [Fact]
     public void TheOtherAvatarWakingLeavesThisClientsPanelInCharge()
     {
-        Match("wait 1", "remote spawn");
-        Assert.Same(GameManger.instance.move.mainpanel, GameManger.instance.main);
+        Match("wait 1", "remote spawn", "frames 1");
+        var gm = GameManger.instance;
+        Assert.Same(gm.move.mainpanel, gm.main);
+        Assert.Equal(gm.move.photonView.ViewID, gm.playerid);
+        Assert.Equal((1, 2), (gm.move.TeamNum, Other.TeamNum));
         Assert.Contains("[sound] weaponsound", Run("wait 4.2", Fire, "frames 10"));
     }
 }

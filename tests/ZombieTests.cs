@@ -13,7 +13,7 @@ public abstract class GameTest : TestHost
 {
     /// <summary>From the menu into zombie mode (1) or the fire range (2), Random seeded; enemies come 10 s later.</summary>
     protected string Enter(int scene = 1) =>
-        Run("seed 1", "frames 1", scene == 1 ? "click ZombieModeButton" : "click FireRangeButton", "frames 10");
+        Run("seed 1", "frames 1", scene == 1 ? "click ZombieModeButton" : "click FireRangeButton", "frames 9");
 
     protected static MoveMent Player => Get<MoveMent>("Player");
     protected static weaponcontroller Weapon => Get<weaponcontroller>("weapon");
@@ -53,7 +53,7 @@ public class ZombieTests : GameTest
         Run("press Mouse4", "frames 2");
         Assert.False(move.iscrouch);
 
-        Assert.Contains("[sound] jumpsound (Player)", Run("press Space", "frames 10"));
+        Assert.Single(Run("press Space", "frames 10").Split('\n'), l => l == "[sound] jumpsound (Player)");
         Assert.True(move.transform.position.y > 1.5f && !move.readyTojump);
         Run("wait 1.5");
         Assert.True(move.grounded && move.readyTojump);
@@ -108,6 +108,13 @@ public class ZombieTests : GameTest
         Assert.Equal(Player.walkspeed * Player.GunAimSpeed, Player.MoveSpeed);
         Run("release Mouse1", "frames 2");
         Assert.True(Get<Image>("crossHairUI").enabled && Obj("GameCam").activeSelf);
+
+        Run("axis Vertical 0", "wait 1", "press Mouse0", "frames 5", "press R", "hold Joystick1Button5", "frames 30");
+        Assert.Equal(29, Weapon.currentbullects);
+        Assert.Contains("ShootModeText: 半自動", Run("release Joystick1Button5", "wait 1.5", "press B", "frames 2", "screen"));
+        Weapon.currentbullects = 0;
+        Run("hold Mouse0", "wait 2");
+        Assert.Equal(30, Weapon.currentbullects);
     }
 
     [Fact]
@@ -148,6 +155,8 @@ public class ZombieTests : GameTest
         var printed = Until(() => target.anim.GetBool("death"), 2);
         Assert.Contains("[sound] deadSound (audioSource)", printed);
         Assert.True(target.anim.GetBool("Gethit"));
+        Run("release Mouse0", "frames 12");
+        Assert.False(Get<Text>("Showdamage").enabled);
         Run("release Mouse1", "wait 0.6");
         Assert.False(target);
     }

@@ -175,7 +175,7 @@ namespace mp.move
             
             standScale = transform.localScale.y;  //取得人物大小
             MoveSpeed = walkspeed; 
-            GameManger.instance.playerid = photonView.ViewID;
+            if (photonView.IsMine) GameManger.instance.playerid = photonView.ViewID;
             isDie = false;  //可以復活
 
             if (!photonView.IsMine)
@@ -187,7 +187,7 @@ namespace mp.move
                 helthbar.gameObject.SetActive(false);
                 camera.active = false;
             }
-            if(Random.Range(0, 100) < 50)
+            if(photonView.ViewID / 1000 % 2 == 1) // by the owner's actor number, the same on every client
             {
                 TeamNum = 1;
             }
@@ -426,7 +426,7 @@ namespace mp.move
             }
             else
             {
-                if (audioSource.isPlaying)
+                if (audioSource.isPlaying && audioSource.clip != jumpsound)
                 {
                     audioSource.Pause();
                 }

@@ -56,7 +56,7 @@ namespace mp.move
                 StopSlide();
             }
 
-            if (!Slided || rb.velocity.y > -0.1f)
+            if (!Slided.onSlope() || rb.velocity.y > -0.1f)
             {
                 rb.AddForce(Mainsliding.normalized * SlideForce, ForceMode.Force);
                 SlideTimer -= Time.deltaTime;

@@ -115,7 +115,6 @@ namespace mp.weapon
 
             ReloadTime = CurrectReloadTime;  //設定裝彈時間
             
-            isAuto=true;  
             reloadInputName = KeyCode.R;
             currentbullects = bulletmag;  //設定目前彈夾數
             currentbulletleft = bulletleft; //設定目前有幾個彈夾
@@ -190,10 +189,8 @@ namespace mp.weapon
             }
             if(temp != null)
             {
-                if ( temp.isDie)
+                if ( temp.isDie && !ishit)
                 {
-                    if( ishit == true)
-                    {return;}
                     DeadSound();
 
                     main.AddScore(1);
@@ -419,6 +416,7 @@ namespace mp.weapon
                     hittime=0.1f;
                     if (!temp.isDie){
                         damage=currectdamage;
+                        ishit = temp.health > damage; // only the shot that takes its last health earns the kill
                         temp.TakeDamage(damage);
                     }else if(temp.isDie == true){
                         damage = 0;
@@ -427,7 +425,6 @@ namespace mp.weapon
                     damageCount += damage;
 
                     Hitsound();
-                    ishit = false;
                     Debug.Log(temp.health);
                 }
         }
@@ -454,8 +451,7 @@ namespace mp.weapon
                     anim.SetBool("Reload", true);   //裝彈
                     anim2.SetBool("Reload", true);   //裝彈
                     
-                    if(isReload){return;}
-                    if(ReloadTime!=0)
+                    if(ReloadTime!=0 && !isReload)
                     {
                         playreloadempty();
                         isReload = true;

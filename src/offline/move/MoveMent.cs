@@ -468,7 +468,8 @@ namespace offline.move
             }
             else
             {
-                if (audioSource.isPlaying)
+                // The jump clip is playjumpsound's to stop.
+                if (audioSource.isPlaying && audioSource.clip != jumpsound)
                 {
                     audioSource.Pause();
                 }

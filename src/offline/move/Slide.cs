@@ -75,9 +75,9 @@ namespace offline.move
                 StopSlide();
             }
 
-            // Slided is a component reference, so this is true whenever it exists. That means the
-            // timed flat-ground branch always runs, and the timer always counts down.
-            if (Slided || rb.velocity.y > -0.1f)  //可以滑下來
+            // Off a slope, or not moving down, the slide is timed and pushes flat; sliding down a
+            // slope follows the slope and does not count down.
+            if (!Slided.onSlope() || rb.velocity.y > -0.1f)  //可以滑下來
             {
                 rb.AddForce(Inputdirection.normalized * SlideForce, ForceMode.Force);
                 SlideTimer -= Time.deltaTime;

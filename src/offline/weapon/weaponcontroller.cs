@@ -211,49 +211,44 @@ namespace offline.weapon
             weaponType();
             // The part fields hold the components of the last object hit. ishit latches the first
             // frame that part's enemy has hp at 0 or below, and GunFire clears it when a hit part
-            // still has more hp than damage. While it stays latched, the return skips the rest of
-            // Update.
+            // still has more hp than damage. While it stays latched these blocks do nothing more, and
+            // the hit window below still counts down.
             if (this.leg != null)
             {
-                if (this.leg.enemy.hp <= 0)
+                if (this.leg.enemy.hp <= 0 && !ishit)
                 {
-                    if (ishit) return;
                     ishit = true;
                     damageCount += 0;
                 }
             }
             if (this.body != null)
             {
-                if (this.body.enemy.hp <= 0)
+                if (this.body.enemy.hp <= 0 && !ishit)
                 {
-                    if (ishit) return;
                     ishit = true;
                     damageCount += 0;
                 }
             }
             if (this.upperbody != null)
             {
-                if (this.upperbody.enemy.hp <= 0)
+                if (this.upperbody.enemy.hp <= 0 && !ishit)
                 {
-                    if (ishit) return;
                     ishit = true;
                     damageCount += 0;
                 }
             }
             if (this.head != null)
             {
-                if (this.head.enemy.hp <= 0)
+                if (this.head.enemy.hp <= 0 && !ishit)
                 {
-                    if (ishit) return;
                     ishit = true;
                     damageCount += 0;
                 }
             }
             if (this.arm != null)
             {
-                if (this.arm.enemy.hp <= 0)
+                if (this.arm.enemy.hp <= 0 && !ishit)
                 {
-                    if (ishit) return;
                     ishit = true;
                     Hit = false;
                     damageCount += 0;
@@ -385,9 +380,9 @@ namespace offline.weapon
             {
                 fireRate = ShootRate;
                 ShootModeText.text = "全自動";
-                // Fires on every frame the trigger is held, by mouse or Joystick1Button5. The
-                // actual rate comes only from firetimer.
-                if ((Input.GetKey(fireKey) || Input.GetKey(KeyCode.Joystick1Button5)) && 有子彈)
+                // Fires on every frame the trigger is held, by mouse or Joystick1Button5, except
+                // while reloading. The actual rate comes only from firetimer.
+                if ((Input.GetKey(fireKey) || Input.GetKey(KeyCode.Joystick1Button5)) && 有子彈 && !isReload)
                 {
                     anim.SetBool("shoot", true);
                     anim2.SetBool("shoot", true);
@@ -512,12 +507,12 @@ namespace offline.weapon
                 this.body = hit.transform.GetComponent<body>();
                 this.upperbody = hit.transform.GetComponent<upperbody>();
 
-                // Practice targets take damage as it stands, with no distance scaling. That value
-                // may be what an earlier body-part hit rescaled it to.
+                // Practice targets take the weapon's base damage, with no distance scaling.
                 if (hit.transform.TryGetComponent(out traintarget target))
                 {
                     Hit = true;
                     hittime = 0.1f;
+                    damage = Currectdamage;
                     target.hp -= damage;
 
                     if (target.hp <= 0)
@@ -820,11 +815,11 @@ namespace offline.weapon
             {
                 anim.SetBool("Reload", true);
                 anim2.SetBool("Reload", true);
-                // Keeps a held trigger from restarting the reload sound every frame.
-                if (isReload) return;
-                // A CurrectReloadTime of 0 leaves ReloadTime at 0. The block below then refills
-                // the magazine from reserve every frame without a key press.
-                if (ReloadTime != 0)
+                // A held trigger does not restart the reload sound every frame, and a reload
+                // already running keeps counting down below. A CurrectReloadTime of 0 leaves
+                // ReloadTime at 0. The block below then refills the magazine from reserve every
+                // frame without a key press.
+                if (ReloadTime != 0 && !isReload)
                 {
                     playreloadempty();
                     isReload = true;
