@@ -391,8 +391,8 @@ namespace mp.weapon
         public void GunFire()
         {
             if (firetimer < fireRate || currentbullects <= 0) return; 
-            GameObject hitfire = Instantiate(火花, 槍口特效位置.position, 槍口特效位置.rotation);
-            GameObject bullet1 = Instantiate(bullet, shootpoint.position, shootpoint.rotation);
+            Instantiate(火花, 槍口特效位置.position, 槍口特效位置.rotation);
+            Instantiate(bullet, shootpoint.position, shootpoint.rotation);
             
             currentbullects--;
             UpdateAmmoUI();
