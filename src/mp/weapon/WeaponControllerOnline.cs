@@ -468,10 +468,10 @@ namespace mp.weapon
                     return;
                     }
                     
-                    int temp = bulletmag - currentbullects; //子彈夾比例
-                    int reload = currentbulletleft >= temp ? temp : currentbulletleft; //叫出剩餘子彈來裝
-                    currentbulletleft -= reload;        //裝完後剩餘子彈
-                    currentbullects += reload;          //裝完後的彈夾
+                    int bulletNeeded = bulletmag - currentbullects; //子彈夾比例
+                    int bulletToReload = currentbulletleft >= bulletNeeded ? bulletNeeded : currentbulletleft; //叫出剩餘子彈來裝
+                    currentbulletleft -= bulletToReload;        //裝完後剩餘子彈
+                    currentbullects += bulletToReload;          //裝完後的彈夾
                     UpdateAmmoUI();
 
                     isReload = false;
