@@ -32,7 +32,7 @@ public class enemy : MonoBehaviourPun
     public float delay;
 
     public float hp = 100;
-    bool isdIE=false;
+    bool isDie=false;
     public float maxhp = 100;
     public float damage=20;
 
@@ -214,10 +214,10 @@ public class enemy : MonoBehaviourPun
     {
         // Update keeps calling this until the object is destroyed 0.5 seconds later, so this guard
         // keeps the sound and score to one award.
-        if (isdIE) return;
+        if (isDie) return;
         player.weapon.DeadSound();
         agent.isStopped = true;
-        isdIE = true;
+        isDie = true;
         anim.SetBool("death", true);
     
         Destroy(gameObject,0.5f);
