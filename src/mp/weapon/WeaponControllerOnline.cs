@@ -193,7 +193,7 @@ namespace mp.weapon
                 {
                     DeadSound();
 
-                    main.AddScore(1);
+                    main.AddScore(main.ScoreAdd);
                     temp.gameObject.tag = "dead";  
                     Hit = false;    
                     ishit = true;
