@@ -105,11 +105,11 @@ public class targetborn : MonoBehaviour
         // pick the position.
         enemy.DestPoint = Random.Range(0, bornpoint.Length);//隨機抽生成點     
         int r = Random.Range(0, target.Length);//怪物隨機生成
-        Vector3 aa = new Vector3(0, 0, 0);
+        Vector3 jitter = Vector3.zero;
         // Jitter of up to ±0.5 on x and y keeps spawns at the same point from stacking exactly.
-        aa.x = Random.Range(-0.5F, 0.5f);
-        aa.y = Random.Range(-0.5f, 0.5f);        
-        aa.z = 0 ;
-        Instantiate(target[r], bornpoint[enemy.DestPoint].transform.position + aa, bornpoint[enemy.DestPoint].transform.rotation);//怪物生成
+        jitter.x = Random.Range(-0.5F, 0.5f);
+        jitter.y = Random.Range(-0.5f, 0.5f);        
+        jitter.z = 0 ;
+        Instantiate(target[r], bornpoint[enemy.DestPoint].transform.position + jitter, bornpoint[enemy.DestPoint].transform.rotation);//怪物生成
     }
 }
