@@ -113,8 +113,8 @@ public class GameManger : MonoBehaviourPunCallbacks
     void FRABornPoint()
     {
         //隨機生成到生成處可以自行更改
-        var transform = FRAbornpoint[bornnum];
-        PhotonNetwork.Instantiate(player.name, transform.position, transform.rotation);
+        var bornpoint = FRAbornpoint[bornnum];
+        PhotonNetwork.Instantiate(player.name, bornpoint.position, bornpoint.rotation);
 
     }
     public void Start()
