@@ -18,7 +18,7 @@ public class ImpactScript : MonoBehaviour
         // spawns, whether or not its sound has finished.
         StartCoroutine(DespawnTimer());
         //Play random sounds
-        audioSource.clip = impactSounds[UnityEngine.   Random.Range(0, impactSounds.Length)];
+        audioSource.clip = impactSounds[Random.Range(0, impactSounds.Length)];
         audioSource.Play();
     }
 

@@ -385,7 +385,7 @@ namespace mp.move
 
             if (Input.GetKeyDown(crouchkey) && iscrouch == false && isrun == false)
             {
-                rb.AddForce(Vector3.down*0.5f,ForceMode.Force);;
+                rb.AddForce(Vector3.down*0.5f,ForceMode.Force);
                     MoveSpeed = crouchSpeed;
                     iscrouch = true;
                     isGetDown = false;

@@ -33,7 +33,7 @@ namespace mp.move
         {
             sliding = true;
 
-            rb.AddForce(Vector3.down*5,ForceMode.Impulse);;
+            rb.AddForce(Vector3.down*5,ForceMode.Impulse);
 
             SlideTimer = MaxSlideTime;
             Slided.weapon.anim2.SetBool("slide", true);
