@@ -7,7 +7,7 @@ using Photon.Pun;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 24-30: the online match in scenes 3 and 4, reached from the menu as a player does.</summary>
+/// <summary>The online match in scenes 3 and 4, reached from the menu as a player does.</summary>
 public class OnlineTests : TestHost
 {
     /// <summary>Named 阿明, a match for 2 with a MaxScore of 1; the second player joins and map 3 loads.</summary>
